@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace Automaton.Web
+{
+    public class ExtendedXmlSerializer : XmlSerializer
+    {
+        public ExtendedXmlSerializer()
+        {
+        }
+    }
+}
