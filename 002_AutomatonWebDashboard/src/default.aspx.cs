@@ -86,7 +86,7 @@ namespace Automaton.Web.Dashboard
                 TeamFoundationExtensions.TeamBuild team = (TeamFoundationExtensions.TeamBuild)e.Item.DataItem;
                 System.Web.UI.WebControls.HyperLink operation = (System.Web.UI.WebControls.HyperLink)e.Item.FindControl("linkOperation");
 
-                if (team.BuildActivity == TeamBuildActivity.Building)
+                if (team.BuildActivity == TeamBuildActivity.Running)
                 {
                     operation.NavigateUrl = "default.aspx?stop=true&path=" + Server.UrlEncode(team.BuildType.ServerPath);
                     operation.Text = "<img src=\"images/Stop.gif\" width=\"16\" height=\"15\" style=\"border: 0px;\" alt=\"Stop Build\" />";

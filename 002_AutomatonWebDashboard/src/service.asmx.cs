@@ -4,6 +4,7 @@ using System.Xml;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 using TeamFoundationExtensions;
+using TeamFoundationExtensions.Types;
 using Microsoft.TeamFoundation.Client;
 using Microsoft.TeamFoundation.VersionControl.Common;
 using System.Xml.Serialization;

@@ -13,7 +13,7 @@ namespace TeamFoundationExtensions.Types
     [DebuggerStepThroughAttribute()]
     [DesignerCategoryAttribute("code")]
     [XmlRootAttribute(Namespace = "", IsNullable = true)]
-    public partial class CheckinEvent2
+    public partial class CheckinEvent
     {
 
         private string titleField;

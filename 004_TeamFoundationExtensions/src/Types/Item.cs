@@ -1,0 +1,8 @@
+namespace TeamFoundationExtensions.Types {
+    
+    
+    /// <remarks/>
+    [System.SerializableAttribute()]
+    public class Item {
+    }
+}
