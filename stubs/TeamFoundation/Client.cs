@@ -121,6 +121,7 @@ namespace Microsoft.TeamFoundation.Client
 
         public List<WorkItem> WorkItems = new List<WorkItem>();
 
+        [XmlArrayItem("Build")]
         public List<StoredBuild> Builds = new List<StoredBuild>();
 
         public List<Subscription> Subscriptions = new List<Subscription>();
