@@ -1,5 +1,6 @@
 using TeamFoundationExtensions.Configurations;
 using System.Configuration;
+using System.Xml;
 using System.Web;
 using System.Web.Configuration;
 
@@ -62,14 +63,26 @@ namespace TeamFoundationExtensions
         }
 
         /// <summary>
-        /// Reading Current first makes sure _config is opened; otherwise _config.Save would fail
+        /// Reading Current first makes sure _config is opened; otherwise _config.FilePath would fail
         /// with a null reference.
         /// </summary>
+        /// <remarks>
+        /// Mono's Configuration.Save rewrites every section the application has loaded and drops the
+        /// elements that were not changed, so only this section is written back into the file.
+        /// </remarks>
         public static void Save()
         {
             string serverName = Configuration.Current.Server.Name;
 
-            _config.Save();
+            XmlDocument document = new XmlDocument();
+            document.PreserveWhitespace = true;
+            document.Load(_config.FilePath);
+
+            XmlDocumentFragment section = document.CreateDocumentFragment();
+            section.InnerXml = _current.ToXml();
+            document.DocumentElement.ReplaceChild(section, document.DocumentElement.SelectSingleNode("automaton"));
+
+            document.Save(_config.FilePath);
         }
 
         /// <summary>

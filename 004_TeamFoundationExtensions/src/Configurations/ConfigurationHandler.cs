@@ -43,5 +43,13 @@ namespace TeamFoundationExtensions.Configurations
             get { return (Messenger)this["messenger"]; }
             set { this["messenger"] = value; }
         }
+
+        /// <summary>
+        /// The section as XML, with every element and attribute.
+        /// </summary>
+        public string ToXml()
+        {
+            return SerializeSection(null, "automaton", ConfigurationSaveMode.Full);
+        }
     }
 }
