@@ -1,15 +1,18 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Xml;
 using Xunit;
 
 namespace Tests
 {
     public class DashboardTests : IClassFixture<Dashboard>
     {
-        private const string Nightly = "%24%2fAlpha%2fTeamBuildTypes%2fNightly%2fTFSBuild.proj";
+        public const string Nightly = "%24%2fAlpha%2fTeamBuildTypes%2fNightly%2fTFSBuild.proj";
 
-        private const string Main = "%24%2fBeta%2fTeamBuildTypes%2fMain%2fTFSBuild.proj";
+        public const string Main = "%24%2fBeta%2fTeamBuildTypes%2fMain%2fTFSBuild.proj";
+
+        public const string Panel = "buildPanel.ashx?id=4&path=" + Main;
 
         private Dashboard _dashboard;
 
@@ -163,6 +166,101 @@ namespace Tests
             _dashboard.Notify("<BuildCompletionEvent />");
             Assert.Contains("UNKNOWN EVENT TYPE:  BuildCompletionEvent", _dashboard.Log);
             Assert.Contains("Automaton Starting", _dashboard.Log);
+        }
+    }
+
+    public class PanelTests : IClassFixture<Dashboard>
+    {
+        private Dashboard _dashboard;
+
+        public PanelTests(Dashboard dashboard)
+        {
+            _dashboard = dashboard;
+        }
+
+        [Fact]
+        public void ChangesetPanelListsFilesWorkItemsNotesAndPolicyWarnings()
+        {
+            Browser browser = _dashboard.Open();
+
+            string page = browser.Get("changeset.aspx?id=1");
+            Assert.Contains("<a href=\"source.aspx?path=%24%2fAlpha%2fApp.cs\">App.cs</a></td><td>Add</td><td>$/Alpha</td>", page);
+            Assert.Contains("<td>Docs</td>", page);
+            Assert.Contains("<td>Bug</td><td>7</td><td>Crash on start</td><td>Resolved</td>", page);
+            Assert.Contains("<strong>Code Reviewer</strong><br />bob", page);
+            Assert.Contains("Hotfix<br />", page);
+            Assert.Contains("<td>Unit tests were not run</td>", page);
+
+            Assert.Equal("", browser.Get("changeset.aspx?id=0"));
+        }
+
+        [Fact]
+        public void BuildPanelShowsTheTypeAndItsLastBuild()
+        {
+            string page = _dashboard.Open().Get(DashboardTests.Panel);
+
+            Assert.Contains("id=\"actionBuildDetails4\"", page);
+            Assert.Contains("<td>/build/Main</td>", page);
+            Assert.Contains(">\\\\drops\\Main</a>", page);
+            Assert.Contains("Main.sln<br />Tools.sln<br />", page);
+            Assert.Contains("<td>Main_10</td>", page);
+            Assert.Contains("<td>CORP\\bob</td>", page);
+        }
+
+        [Fact]
+        public void TasksFlipTheirSettingAndWording()
+        {
+            Browser browser = _dashboard.Open();
+            string project = Path.Combine(_dashboard.Folder, "$/Beta/TeamBuildTypes/Main/TFSBuild.proj");
+
+            Assert.Equal("Enable Work Item on Build Error", browser.Get("task.ashx?action=WorkItemGeneration&path=" + DashboardTests.Main));
+            Assert.Contains("<SkipWorkItemCreation>true</SkipWorkItemCreation>", File.ReadAllText(project));
+            Assert.Contains("<Comment>Automaton: SkipWorkItemCreation set to True</Comment>", _dashboard.ServerXml);
+            Assert.Contains("<ServerItem>$/Beta/TeamBuildTypes/Main/TFSBuild.proj</ServerItem>", _dashboard.ServerXml);
+
+            Assert.Equal("Enable Continuous Integration", browser.Get("task.ashx?action=ContinuousIntegration&path=" + DashboardTests.Main));
+            int builds = Regex.Matches(_dashboard.ServerXml, "<BuildType>Main<").Count;
+            _dashboard.Notify("<CheckinEvent><TeamProject>Beta</TeamProject></CheckinEvent>");
+            Assert.Equal(builds, Regex.Matches(_dashboard.ServerXml, "<BuildType>Main<").Count);
+
+            string page = browser.Get(DashboardTests.Panel);
+            Assert.Contains("Enable Work Item on Build Error", page);
+            Assert.Contains("Enable Continuous Integration", page);
+
+            Assert.Equal("Disable Work Item on Build Error", browser.Get("task.ashx?action=WorkItemGeneration&path=" + DashboardTests.Main));
+            Assert.Contains("<SkipWorkItemCreation>false</SkipWorkItemCreation>", File.ReadAllText(project));
+            Assert.Equal("Disable Continuous Integration", browser.Get("task.ashx?action=ContinuousIntegration&path=" + DashboardTests.Main));
+        }
+
+        [Fact]
+        public void FeedIsRssWithTheBuildsNewestFirstInEachFormat()
+        {
+            foreach (string format in new[] { "text", "xml", "xhtml" })
+            {
+                XmlDocument feed = new XmlDocument();
+                feed.LoadXml(_dashboard.Open().Get("rss.ashx?type=buildhistory&format=" + format + "&path=" + DashboardTests.Main));
+
+                Assert.Equal("2.0", feed.DocumentElement.GetAttribute("version"));
+                XmlNodeList items = feed.SelectNodes("/rss/channel/item");
+                Assert.Equal("Main_10: Succeeded", items[0]["title"].InnerText);
+                Assert.EndsWith("/buildDetails.aspx?buildUri=vstfs%3a%2f%2f%2fBuild%2fBuild%2f10", items[0]["link"].InnerText);
+                Assert.Equal("Main_1: Failed", items[items.Count - 1]["title"].InnerText);
+                for (int i = 1; i < items.Count; i++)
+                    Assert.True(DateTime.Parse(items[i - 1]["pubDate"].InnerText) > DateTime.Parse(items[i]["pubDate"].InnerText));
+
+                string description = items[0]["description"].InnerText;
+                if (format == "text")
+                    Assert.Contains("Status: Succeeded\nQuality: Released\n", description);
+                else
+                    Assert.Equal(format == "xml" ? "Released" : "<th>Quality</th><td>Released</td>", XmlDocument(description).SelectSingleNode(format == "xml" ? "/build/Quality" : "/table/tr[2]").InnerXml);
+            }
+        }
+
+        private static XmlDocument XmlDocument(string xml)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xml);
+            return document;
         }
     }
 

@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using TeamFoundationExtensions;
+using TeamFoundationExtensions.Controls;
 
 namespace Automaton.Web.Dashboard
 {
@@ -15,6 +16,8 @@ namespace Automaton.Web.Dashboard
 			{
 				return;
 			}
+
+			ChangesetRender.ProcessRequest(Context);
 		}
 	}
 }

@@ -7,7 +7,7 @@
         </HeaderTemplate>
         <ItemTemplate>
                 <tr>
-                    <td><asp:HyperLink ID="linkOperation" runat="server" /></td>
+                    <td><asp:HyperLink ID="linkOperation" runat="server" /> <a id="build<%# Container.ItemIndex %>" href="#" onclick="ViewBuild(this, <%# Container.ItemIndex %>, '<%# Server.UrlEncode((string)Eval("BuildType.ServerPath")) %>'); return false;">+</a></td>
                     <td><a href="build.aspx?path=<%# Server.UrlEncode((string)Eval("BuildType.ServerPath")) %>"><%# Eval("BuildType.TeamProject") %> / <%# Eval("BuildType.Name") %></a></td>
                     <td><%# Eval("BuildActivity") %></td>
                     <td><%# Eval("BuildStatus") %></td>

@@ -121,6 +121,27 @@ namespace TeamFoundationExtensions
             return type;
         }
 
+        /// <summary>
+        /// Writes SkipWorkItemCreation, the setting the dashboard changes, into a copy of the
+        /// type's TFSBuild.proj.
+        /// </summary>
+        public void Save(string fileName)
+        {
+            XmlDocument document = new XmlDocument();
+            document.Load(fileName);
+
+            XmlNamespaceManager manager = CreateNamespaceManager(document);
+            XmlNode node = document.SelectSingleNode("/msb:Project/msb:PropertyGroup/msb:SkipWorkItemCreation", manager);
+
+            if (node == null)
+            {
+                node = document.SelectSingleNode("/msb:Project/msb:PropertyGroup", manager).AppendChild(document.CreateElement("SkipWorkItemCreation", Namespace.MSBUILD));
+            }
+
+            node.InnerText = SkipWorkItemCreation ? "true" : "false";
+            document.Save(fileName);
+        }
+
         private static XmlNamespaceManager CreateNamespaceManager(XmlDocument document)
         {
             XmlNamespaceManager manager = new XmlNamespaceManager(document.NameTable);
