@@ -114,7 +114,8 @@ namespace Tests
             Assert.Contains("enabled", browser.Post("btnViewSource", "Enable View Source"));
             Assert.Contains("viewSource=\"True\"", File.ReadAllText(_dashboard.WebConfig));
 
-            StandIn.WaitFor(() => browser.Get("source.aspx?path=%24%2fAlpha%2fApp.cs").Contains("class&nbsp;App<br/>{<br/>&nbsp;&nbsp;&nbsp;bool&nbsp;a&nbsp;=&nbsp;1&nbsp;&lt;&nbsp;2&nbsp;&amp;&amp;&nbsp;true;"));
+            _dashboard.Restart();
+            Assert.Contains("class&nbsp;App<br/>{<br/>&nbsp;&nbsp;&nbsp;bool&nbsp;a&nbsp;=&nbsp;1&nbsp;&lt;&nbsp;2&nbsp;&amp;&amp;&nbsp;true;", browser.Get("source.aspx?path=%24%2fAlpha%2fApp.cs"));
             browser.Get("admin/settings.aspx");
             browser.Post("btnViewSource", "Disable View Source");
         }
@@ -167,16 +168,6 @@ namespace Tests
             Assert.Contains("UNKNOWN EVENT TYPE:  BuildCompletionEvent", _dashboard.Log);
             Assert.Contains("Automaton Starting", _dashboard.Log);
         }
-    }
-
-    public class PanelTests : IClassFixture<Dashboard>
-    {
-        private Dashboard _dashboard;
-
-        public PanelTests(Dashboard dashboard)
-        {
-            _dashboard = dashboard;
-        }
 
         [Fact]
         public void ChangesetPanelListsFilesWorkItemsNotesAndPolicyWarnings()
@@ -197,7 +188,7 @@ namespace Tests
         [Fact]
         public void BuildPanelShowsTheTypeAndItsLastBuild()
         {
-            string page = _dashboard.Open().Get(DashboardTests.Panel);
+            string page = _dashboard.Open().Get(Panel);
 
             Assert.Contains("id=\"actionBuildDetails4\"", page);
             Assert.Contains("<td>/build/Main</td>", page);
@@ -213,23 +204,23 @@ namespace Tests
             Browser browser = _dashboard.Open();
             string project = Path.Combine(_dashboard.Folder, "$/Beta/TeamBuildTypes/Main/TFSBuild.proj");
 
-            Assert.Equal("Enable Work Item on Build Error", browser.Get("task.ashx?action=WorkItemGeneration&path=" + DashboardTests.Main));
+            Assert.Equal("Enable Work Item on Build Error", browser.Get("task.ashx?action=WorkItemGeneration&path=" + Main));
             Assert.Contains("<SkipWorkItemCreation>true</SkipWorkItemCreation>", File.ReadAllText(project));
             Assert.Contains("<Comment>Automaton: SkipWorkItemCreation set to True</Comment>", _dashboard.ServerXml);
             Assert.Contains("<ServerItem>$/Beta/TeamBuildTypes/Main/TFSBuild.proj</ServerItem>", _dashboard.ServerXml);
 
-            Assert.Equal("Enable Continuous Integration", browser.Get("task.ashx?action=ContinuousIntegration&path=" + DashboardTests.Main));
+            Assert.Equal("Enable Continuous Integration", browser.Get("task.ashx?action=ContinuousIntegration&path=" + Main));
             int builds = Regex.Matches(_dashboard.ServerXml, "<BuildType>Main<").Count;
             _dashboard.Notify("<CheckinEvent><TeamProject>Beta</TeamProject></CheckinEvent>");
             Assert.Equal(builds, Regex.Matches(_dashboard.ServerXml, "<BuildType>Main<").Count);
 
-            string page = browser.Get(DashboardTests.Panel);
+            string page = browser.Get(Panel);
             Assert.Contains("Enable Work Item on Build Error", page);
             Assert.Contains("Enable Continuous Integration", page);
 
-            Assert.Equal("Disable Work Item on Build Error", browser.Get("task.ashx?action=WorkItemGeneration&path=" + DashboardTests.Main));
+            Assert.Equal("Disable Work Item on Build Error", browser.Get("task.ashx?action=WorkItemGeneration&path=" + Main));
             Assert.Contains("<SkipWorkItemCreation>false</SkipWorkItemCreation>", File.ReadAllText(project));
-            Assert.Equal("Disable Continuous Integration", browser.Get("task.ashx?action=ContinuousIntegration&path=" + DashboardTests.Main));
+            Assert.Equal("Disable Continuous Integration", browser.Get("task.ashx?action=ContinuousIntegration&path=" + Main));
         }
 
         [Fact]
@@ -238,7 +229,7 @@ namespace Tests
             foreach (string format in new[] { "text", "xml", "xhtml" })
             {
                 XmlDocument feed = new XmlDocument();
-                feed.LoadXml(_dashboard.Open().Get("rss.ashx?type=buildhistory&format=" + format + "&path=" + DashboardTests.Main));
+                feed.LoadXml(_dashboard.Open().Get("rss.ashx?type=buildhistory&format=" + format + "&path=" + Main));
 
                 Assert.Equal("2.0", feed.DocumentElement.GetAttribute("version"));
                 XmlNodeList items = feed.SelectNodes("/rss/channel/item");
