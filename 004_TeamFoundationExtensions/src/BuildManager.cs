@@ -113,8 +113,10 @@ namespace TeamFoundationExtensions
         public void ReloadBuilds()
         {
             TeamBuildCollection builds = new TeamBuildCollection();
+            VersionControlServer versionControl = VersionControl;
+            BuildStore buildStore = BuildStore;
 
-            foreach (Item item in VersionControl.GetItems("$/", RecursionType.Full).Items)
+            foreach (Item item in versionControl.GetItems("$/", RecursionType.Full).Items)
             {
                 string[] parts = item.ServerItem.Split('/');
 
@@ -124,13 +126,13 @@ namespace TeamFoundationExtensions
                 }
 
                 string file = Path.GetTempFileName();
-                VersionControl.DownloadFile(item.ServerItem, file);
+                versionControl.DownloadFile(item.ServerItem, file);
                 TeamBuild build = new TeamBuild(TeamBuildType.Load(item.ServerItem, file));
                 File.Delete(file);
 
                 build.TeamFoundationServer = Server.Name;
 
-                BuildData[] history = BuildStore.GetListOfBuilds(build.BuildType.TeamProject, build.BuildType.Name);
+                BuildData[] history = buildStore.GetListOfBuilds(build.BuildType.TeamProject, build.BuildType.Name);
 
                 if (history.Length > 0)
                 {
