@@ -144,6 +144,8 @@ namespace Tests
 
             page = browser.Post("btnDisable", "Unsubscribe");
             Assert.Contains("Unsubscribed to: CheckinEvent", page);
+            Assert.Contains("Not subscribed", page);
+            Assert.Contains("value=\"Subscribe\"", page);
             Assert.DoesNotContain("<EventType>", _dashboard.ServerXml);
 
             Assert.Contains("Connected", browser.Post("btnMessenger", "Start Service"));

@@ -125,6 +125,9 @@ namespace Automaton.Web.Dashboard
 				lblStatus.Text += String.Format("Unsubscribed to: {0}({1})<br />", sub.EventType, sub.ID);
 			}
 
+			// set view
+			this.multiViewEvents.ActiveViewIndex = 0;
+
 			Bind();
 		}
 
