@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
 using Xunit;
@@ -59,6 +60,8 @@ namespace Tests
             Assert.Matches("Main_10.*Main_9.*Main_1<", page.Replace("\n", ""));
 
             page = browser.Get("build.aspx?path=" + Main + "&buildUri=vstfs%3a%2f%2f%2fBuild%2fBuild%2f9");
+            Assert.Contains("Main_9", _dashboard.ServerXml);
+            page = browser.Post();
             Assert.Contains("Main_10", page);
             Assert.DoesNotContain("Main_9", page);
             Assert.DoesNotContain("Main_9", _dashboard.ServerXml);
@@ -77,6 +80,8 @@ namespace Tests
             Assert.Contains("Crash on start", page);
             Assert.Contains("<td>run-42</td><td>12</td><td>11</td>", page);
             Assert.Contains("<td>25 %</td>", page);
+            Assert.Contains("<td>run-43</td>", page);
+            Assert.Contains("<td>Tools.dll</td>", page);
         }
 
         [Fact]
@@ -109,6 +114,8 @@ namespace Tests
             Browser browser = _dashboard.Open();
 
             Assert.Contains("Viewing source files is disabled", browser.Get("source.aspx?path=%24%2fAlpha%2fApp.cs"));
+            File.WriteAllText(Path.Combine(_dashboard.Folder, "$/Alpha/R&D.txt"), "");
+            Assert.Contains("$/Alpha/R&amp;D.txt</span>", browser.Get("source.aspx?path=%24%2fAlpha%2fR%26D.txt"));
 
             browser.Get("admin/settings.aspx");
             Assert.Contains("enabled", browser.Post("btnViewSource", "Enable View Source"));
@@ -280,6 +287,7 @@ namespace Tests
                 Assert.Contains("Messenger", page);
                 page = browser.Post("txtMessengerAccount", "bot@example.org", "txtMessengerPassword", "pw", "btnNext", "Next");
                 Assert.Contains("bot@example.org", page);
+                Assert.DoesNotContain("secret", Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Match(page, "__VIEWSTATE\" value=\"([^\"]*)").Groups[1].Value)));
                 page = browser.Post("btnNext", "Finish");
                 Assert.Contains("The configuration is saved", page);
 

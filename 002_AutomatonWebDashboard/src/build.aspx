@@ -29,7 +29,7 @@
                     <td><%# Eval("RequestedBy") %></td>
                     <td><%# Eval("StartTime") %></td>
                     <td><%# Eval("FinishTime") %></td>
-                    <td><a href="build.aspx?path=<%# Server.UrlEncode(CurrentBuild.BuildType.ServerPath) %>&amp;buildUri=<%# Server.UrlEncode((string)Eval("BuildUri")) %>" onclick="return confirm('Delete this build?');">Delete</a></td>
+                    <td><a href="build.aspx?path=<%# Server.UrlEncode(CurrentBuild.BuildType.ServerPath) %>&amp;buildUri=<%# Server.UrlEncode((string)Eval("BuildUri")) %>" onclick="if (confirm('Delete this build?')) { var form = document.forms[0]; form.action = this.href; form.submit(); } return false;">Delete</a></td>
                 </tr>
         </ItemTemplate>
         <FooterTemplate>

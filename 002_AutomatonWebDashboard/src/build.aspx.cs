@@ -45,7 +45,13 @@ namespace Automaton.Web.Dashboard
 				}
 			}
 
-			if (!String.IsNullOrEmpty(Utility.CurrentTeamBuildUri))
+			if (!this.IsPostBack)
+			{
+				// a delete is only taken from this page posted back in the same session
+				this.ViewState["SessionID"] = this.Session.SessionID;
+			}
+
+			if (this.IsPostBack && this.Session.SessionID.Equals(this.ViewState["SessionID"]) && !String.IsNullOrEmpty(Utility.CurrentTeamBuildUri))
 			{
 				string failures;
 				BuildManager.Instance.BuildController.DeleteBuild(Utility.CurrentTeamBuildUri, out failures);
@@ -55,7 +61,7 @@ namespace Automaton.Web.Dashboard
 					throw new ApplicationException(failures);
 				}
 
-				this.Response.Redirect("build.aspx?path=" + Server.UrlEncode(_build.BuildType.ServerPath));
+				this.Response.Redirect("build.aspx?path=" + Server.UrlEncode(Utility.CurrentTeamBuildPath));
 			}
 		}
 

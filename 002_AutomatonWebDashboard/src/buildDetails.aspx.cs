@@ -59,6 +59,9 @@ namespace Automaton.Web.Dashboard
 			// Get any test results and code coverage data.
 			PlatformFlavorData[] platformFlavors = BuildManager.Instance.BuildStore.GetPlatformFlavorsForBuild(teamBuildUri);
 
+			System.Collections.Generic.List<TestResultData> allTestResults = new System.Collections.Generic.List<TestResultData>();
+			System.Collections.Generic.List<CodeCoverageData> allCodeCoverage = new System.Collections.Generic.List<CodeCoverageData>();
+
 			foreach (PlatformFlavorData pfd in platformFlavors)
 			{
 				TestResultData[] testResults = BuildManager.Instance.BuildStore.GetTestResultsForBuild(teamBuildUri,
@@ -66,7 +69,8 @@ namespace Automaton.Web.Dashboard
 
 				if (testResults.Length > 0)
 				{
-					this.listTestResults.DataSource = testResults;
+					allTestResults.AddRange(testResults);
+					this.listTestResults.DataSource = allTestResults;
 					this.listTestResults.DataBind();
 				}
 
@@ -75,7 +79,8 @@ namespace Automaton.Web.Dashboard
 
 				if (codeCoverage.Length > 0)
 				{
-					this.listCodeCoverage.DataSource = codeCoverage;
+					allCodeCoverage.AddRange(codeCoverage);
+					this.listCodeCoverage.DataSource = allCodeCoverage;
 					this.listCodeCoverage.DataBind();
 				}
 			} // foreach

@@ -33,32 +33,37 @@ namespace Automaton.Web.Dashboard
 			// get a temp file name
 			string file = System.IO.Path.GetTempFileName();
 
-			// download the item
-			BuildManager.Instance.VersionControl.DownloadFile(serverPath, file);
-
-			if (!System.IO.File.Exists(file))
+			try
 			{
-				return;
+				// download the item
+				BuildManager.Instance.VersionControl.DownloadFile(serverPath, file);
+
+				if (!System.IO.File.Exists(file))
+				{
+					return;
+				}
+
+				// read the file
+				string sourceText = System.IO.File.ReadAllText(file);
+
+				if (Configuration.Current.Settings.ViewSource)
+				{
+					this.lblSource.Text = ParseTextToHtml(sourceText);
+				}
+				else
+				{
+					this.lblSource.Text = Automaton.Web.Dashboard.Properties.Resources.ViewSourceDisabledWarning;
+				}
+
+				this.Page.Title += " - " + Server.HtmlEncode(VersionControlPath.GetFileName(serverPath));
+
+				this.lblSourcePath.Text = Server.HtmlEncode(serverPath);
 			}
-
-			// read the file
-			string sourceText = System.IO.File.ReadAllText(file);
-
-			if (Configuration.Current.Settings.ViewSource)
+			finally
 			{
-				this.lblSource.Text = ParseTextToHtml(sourceText);
+				// delete the temp file
+				System.IO.File.Delete(file);
 			}
-			else
-			{
-				this.lblSource.Text = Automaton.Web.Dashboard.Properties.Resources.ViewSourceDisabledWarning;
-			}
-
-			this.Page.Title += " - " + VersionControlPath.GetFileName(serverPath);
-
-			this.lblSourcePath.Text = serverPath;
-
-			// delete the temp file
-			System.IO.File.Delete(file);
 		}
 
 		protected string ParseTextToHtml(string text)
@@ -69,6 +74,7 @@ namespace Automaton.Web.Dashboard
 			sb = sb.Replace("<", "&lt;");
 			sb = sb.Replace(">", "&gt;");
 			sb = sb.Replace("\r\n", "<br/>");
+			sb = sb.Replace("\n", "<br/>");
 			sb = sb.Replace(" ", "&nbsp;");
 			sb = sb.Replace("\t", "&nbsp;&nbsp;&nbsp;");
 

@@ -37,6 +37,12 @@ namespace Automaton.Web.Dashboard.Admin
 
 		#endregion
 
+		protected void Page_Init(object sender, System.EventArgs e)
+		{
+			// the passwords are kept in view state between the steps
+			this.ViewStateEncryptionMode = ViewStateEncryptionMode.Always;
+		}
+
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
 			this.lblMessage.Text = "";
