@@ -59,7 +59,7 @@ namespace Tests
             Assert.Contains("rss.ashx?type=buildhistory&amp;format=xhtml&amp;path=" + Main, page);
             Assert.Matches("Main_10.*Main_9.*Main_1<", page.Replace("\n", ""));
 
-            page = browser.Get("build.aspx?path=" + Main + "&buildUri=vstfs%3a%2f%2f%2fBuild%2fBuild%2f9");
+            browser.Get("build.aspx?path=" + Main + "&buildUri=vstfs%3a%2f%2f%2fBuild%2fBuild%2f9");
             Assert.Contains("Main_9", _dashboard.ServerXml);
             page = browser.Post();
             Assert.Contains("Main_10", page);
