@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Xml.Serialization;
 using Microsoft.TeamFoundation.Build.Proxy;
 using Microsoft.TeamFoundation.Server;
 using TeamFoundationExtensions;
@@ -47,6 +48,10 @@ namespace Tests
             Assert.Equal(new DateTime(2026, 1, 3, 10, 5, 0), nightly.BuildFinish);
             Assert.StartsWith("http://tfs", nightly.TeamFoundationServer);
             Assert.Equal(TeamBuildState.Unknown, Manager.GetBuild("$/Beta/TeamBuildTypes/Main/TFSBuild.proj").BuildStatus);
+
+            XmlSerializer serializer = new XmlSerializer(typeof(ProjectEx));
+            ProjectEx project = (ProjectEx)serializer.Deserialize(new StringReader(String.Format(StandIn.Project, "Main", "True")));
+            Assert.Equal(2, project.MyProperty.Length);
         }
 
         [Fact]

@@ -15,6 +15,8 @@ namespace TeamFoundationExtensions
 
         private static System.Configuration.Configuration _config;
 
+        private static readonly object _lock = new object();
+
         /// <summary>
         /// Gets the <see cref="ConfigurationHandler"/> object.
         /// </summary>
@@ -23,42 +25,45 @@ namespace TeamFoundationExtensions
         {
             get
             {
-                // Lazy, unsynchronized initialization: concurrent first calls may each open the
-                // configuration, and whichever assignment finishes last wins.
-                if (_current == null)
+                lock (_lock)
                 {
-                    // Are we running on the web or in a console application?
-
-                    if (HttpContext.Current != null)
+                    // Lazy initialization under a lock, so concurrent first calls open the
+                    // configuration once and the handler comes from the same open as _config.
+                    if (_current == null)
                     {
-                        _config = WebConfigurationManager.OpenWebConfiguration(HttpContext.Current.Request.ApplicationPath);
+                        // Are we running on the web or in a console application?
+
+                        if (HttpContext.Current != null)
+                        {
+                            _config = WebConfigurationManager.OpenWebConfiguration(HttpContext.Current.Request.ApplicationPath);
+                        }
+                        else
+                        {
+                            // Outside a web request, this fixed virtual path decides which web.config
+                            // is read and later saved.
+                            _config = WebConfigurationManager.OpenWebConfiguration("/Automaton");
+                        }
+
+                        ConfigurationSection section = _config.Sections.Get("automaton");
+
+                        // Do we need to add the configuration section?
+
+                        if (section == null)
+                        {
+                            ConfigurationHandler config = new ConfigurationHandler();
+
+                            _config.Sections.Add("automaton", config);
+
+                            _current = config;
+                        }
+                        else
+                        {
+                            _current = (ConfigurationHandler)section;
+                        }
                     }
-                    else
-                    {
-                        // Outside a web request, this fixed virtual path decides which web.config
-                        // is read and later saved.
-                        _config = WebConfigurationManager.OpenWebConfiguration("/Automaton");
-                    }
 
-                    ConfigurationSection section = _config.Sections.Get("automaton");
-
-                    // Do we need to add the configuration section?
-
-                    if (section == null)
-                    {
-                        ConfigurationHandler config = new ConfigurationHandler();
-
-                        _config.Sections.Add("automaton", config);
-
-                        _current = config;
-                    }
-                    else
-                    {
-                        _current = (ConfigurationHandler)section;
-                    }
+                    return _current;
                 }
-
-                return _current;
             }
         }
 

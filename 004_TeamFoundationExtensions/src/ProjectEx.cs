@@ -20,9 +20,10 @@ namespace TeamFoundationExtensions
         public ProjectEx() { }
 
         /// <summary>
-        /// Both arrays read "SolutionToBuild" items, so the solutions from an MSBuild project can
-        /// be filled into either one.
+        /// Both arrays read "SolutionToBuild" items; this one reads them from the ItemGroup of an
+        /// MSBuild project.
         /// </summary>
+        [XmlArray("ItemGroup")]
         [XmlArrayItem("SolutionToBuild", IsNullable = false)]
         public ProjectSolutionToBuild[] MyProperty
         {

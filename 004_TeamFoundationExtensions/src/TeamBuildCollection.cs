@@ -15,7 +15,7 @@ namespace TeamFoundationExtensions
         {
             foreach (TeamBuild teamBuild in this)
             {
-                if (teamBuild.BuildType.ServerPath == serverPath)
+                if (teamBuild.BuildType != null && teamBuild.BuildType.ServerPath == serverPath)
                     return teamBuild;
             }
             return null;

@@ -12,9 +12,11 @@ namespace TeamFoundationExtensions.Tasks
     {
         public override bool Execute()
         {
-            MailMessage mail = new MailMessage("tfs@tfs", "mail@tfs", "Build Report", "Hello World");
-            SmtpClient client = new SmtpClient("smtpserver");
-            client.Send(mail);
+            using (MailMessage mail = new MailMessage("tfs@tfs", "mail@tfs", "Build Report", "Hello World"))
+            using (SmtpClient client = new SmtpClient("smtpserver"))
+            {
+                client.Send(mail);
+            }
 
             Log.LogMessage(MessageImportance.High, "Sent Build Report");
 
