@@ -106,6 +106,9 @@ namespace Tests
             Assert.Contains("expand1", page);
             Assert.DoesNotContain("expand3", page);
             Assert.Contains("ViewDetails(document.getElementById('expand1'));", page);
+
+            File.WriteAllText(Path.Combine(_dashboard.Site, "resource.aspx"), "<%@ Page Language=\"C#\" %><asp:Label runat=\"server\" Font-Names=\"<%$ SpecificResource:Comment %>\" />");
+            Assert.Contains("font-family:Comment;", browser.Get("resource.aspx"));
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace Automaton.Web.Dashboard
 			get
 			{
                 if (!string.IsNullOrEmpty(HttpContext.Current.Request.QueryString["path"]))
-                    return HttpContext.Current.Server.UrlDecode(HttpContext.Current.Request.QueryString["path"]);
+                    return HttpContext.Current.Request.QueryString["path"];
 
 				return null;
 			}
@@ -32,7 +32,7 @@ namespace Automaton.Web.Dashboard
             get
             {
                 if (!string.IsNullOrEmpty(HttpContext.Current.Request.QueryString["buildUri"]))
-                    return HttpContext.Current.Server.UrlDecode(HttpContext.Current.Request.QueryString["buildUri"]);
+                    return HttpContext.Current.Request.QueryString["buildUri"];
 
                 return null;
             }
@@ -43,7 +43,7 @@ namespace Automaton.Web.Dashboard
 			get
 			{
                 if (!string.IsNullOrEmpty(HttpContext.Current.Request.QueryString["type"]))
-                    return HttpContext.Current.Server.UrlDecode(HttpContext.Current.Request.QueryString["type"]);
+                    return HttpContext.Current.Request.QueryString["type"];
 
 				return null;
 			}
@@ -54,7 +54,7 @@ namespace Automaton.Web.Dashboard
             get
             {
                 if (!string.IsNullOrEmpty(HttpContext.Current.Request.QueryString["format"]))
-                    return HttpContext.Current.Server.UrlDecode(HttpContext.Current.Request.QueryString["format"]);
+                    return HttpContext.Current.Request.QueryString["format"];
 
                 return null;
             }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Globalization;
 using System.Resources;
 using System.Reflection;
@@ -27,6 +28,17 @@ namespace Automaton.Web.Resources
         public static string GetString(object key)
         {
             return GetString(key, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// Gets the string and converts it to the type of the property it is bound to
+        /// </summary>
+        /// <param name="key">Resource key</param>
+        /// <param name="objType">Type that declares the property</param>
+        /// <param name="propName">Name of the property</param>
+        public static object GetString(object key, Type objType, string propName)
+        {
+            return TypeDescriptor.GetProperties(objType)[propName].Converter.ConvertFromString(GetString(key));
         }
 
         public static string GetString(object key, CultureInfo info)
