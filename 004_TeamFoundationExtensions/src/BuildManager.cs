@@ -115,6 +115,7 @@ namespace TeamFoundationExtensions
             TeamBuildCollection builds = new TeamBuildCollection();
             VersionControlServer versionControl = VersionControl;
             BuildStore buildStore = BuildStore;
+            string serverName = Server.Name;
 
             foreach (Item item in versionControl.GetItems("$/", RecursionType.Full).Items)
             {
@@ -130,7 +131,7 @@ namespace TeamFoundationExtensions
                 TeamBuild build = new TeamBuild(TeamBuildType.Load(item.ServerItem, file));
                 File.Delete(file);
 
-                build.TeamFoundationServer = Server.Name;
+                build.TeamFoundationServer = serverName;
 
                 BuildData[] history = buildStore.GetListOfBuilds(build.BuildType.TeamProject, build.BuildType.Name);
 
