@@ -5,7 +5,7 @@
 # saved it, so file watching is off: the running application already holds what it saved.
 set -eu
 port=${1:-8080}
-site=$(cd "${2:-$(dirname "$0")/002_AutomatonWebDashboard/src}" && pwd)
+site=$(cd "${2:-$(dirname "$0")/AutomatonWebDashboard/src}" && pwd)
 run=$(mktemp -d)
 cat > "$run/nginx.conf" <<CONF
 daemon off;

@@ -38,7 +38,7 @@ namespace Tests
             File.Copy(Path.Combine(Root, "tests/data/server.xml"), Path.Combine(_folder, "server.xml"), true);
             File.WriteAllText(Path.Combine(_folder, "$/Alpha/App.cs"), "class App\r\n{\r\n\tbool a = 1 < 2 && true;\r\n}");
 
-            Copy(Path.Combine(Root, "002_AutomatonWebDashboard/src"), Site);
+            Copy(Path.Combine(Root, "AutomatonWebDashboard/src"), Site);
             if (configured)
             {
                 string config = File.ReadAllText(WebConfig).Replace("<server name=\"\" userName=\"\"", String.Format("<server name=\"{0}\" userName=\"builder\"", Path.GetFileName(_folder)));

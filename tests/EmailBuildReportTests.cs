@@ -24,7 +24,7 @@ namespace Tests
             {
                 StandIn.WaitFor(() => Listening(25));
 
-                Process build = Shell(String.Format("unshare -m sh -c 'mount --bind {0}/hosts /etc/hosts && xbuild {1}/004_TeamFoundationExtensions/EmailBuildReport.proj' > {0}/build 2>&1", temp, Dashboard.Root));
+                Process build = Shell(String.Format("unshare -m sh -c 'mount --bind {0}/hosts /etc/hosts && xbuild {1}/TeamFoundationExtensions/EmailBuildReport.proj' > {0}/build 2>&1", temp, Dashboard.Root));
                 build.WaitForExit();
 
                 Assert.Equal(0, build.ExitCode);
