@@ -51,7 +51,7 @@ namespace Tests
 
             XmlSerializer serializer = new XmlSerializer(typeof(ProjectEx));
             ProjectEx project = (ProjectEx)serializer.Deserialize(new StringReader(String.Format(StandIn.Project, "Main", "True")));
-            Assert.Equal(2, project.MyProperty.Length);
+            Assert.Equal(2, project.Solutions.Length);
         }
 
         [Fact]

@@ -70,15 +70,15 @@ namespace Automaton.Web.Dashboard
 		{
 			// escape characters
 			
-			string sb = text.Replace("&", "&amp;");
-			sb = sb.Replace("<", "&lt;");
-			sb = sb.Replace(">", "&gt;");
-			sb = sb.Replace("\r\n", "<br/>");
-			sb = sb.Replace("\n", "<br/>");
-			sb = sb.Replace(" ", "&nbsp;");
-			sb = sb.Replace("\t", "&nbsp;&nbsp;&nbsp;");
+			string html = text.Replace("&", "&amp;");
+			html = html.Replace("<", "&lt;");
+			html = html.Replace(">", "&gt;");
+			html = html.Replace("\r\n", "<br/>");
+			html = html.Replace("\n", "<br/>");
+			html = html.Replace(" ", "&nbsp;");
+			html = html.Replace("\t", "&nbsp;&nbsp;&nbsp;");
 
-			return sb;
+			return html;
 		}
 	}
 }

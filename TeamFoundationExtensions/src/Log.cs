@@ -19,13 +19,13 @@ namespace TeamFoundationExtensions
             {
                 Directory.CreateDirectory(folder);
             }
-            folder = Path.Combine(folder, filename);
+            string file = Path.Combine(folder, filename);
 
             // Any write failure, such as a locked file, is swallowed so logging never breaks the
             // caller.
             try
             {
-                using (StreamWriter w = new StreamWriter(folder, true))
+                using (StreamWriter w = new StreamWriter(file, true))
                 {
                     // The timestamp uses the local time and current culture format.
                     w.WriteLine("[" + DateTime.Now + "]  " + logString);

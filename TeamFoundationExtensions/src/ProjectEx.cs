@@ -25,7 +25,7 @@ namespace TeamFoundationExtensions
         /// </summary>
         [XmlArray("ItemGroup")]
         [XmlArrayItem("SolutionToBuild", IsNullable = false)]
-        public ProjectSolutionToBuild[] MyProperty
+        public ProjectSolutionToBuild[] Solutions
         {
             get { return _solutions; }
             set { _solutions = value; }

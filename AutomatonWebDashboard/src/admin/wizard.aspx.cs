@@ -71,8 +71,8 @@ namespace Automaton.Web.Dashboard.Admin
 			url = String.Format(url, Request.Url.Scheme, System.Environment.MachineName, Request.Url.Port, Request.ApplicationPath);
 
 			// subscribe to the events
-			TeamFoundationExtensions.TeamEvents c = new TeamFoundationExtensions.TeamEvents();
-			c.Subscribe(url);
+			TeamFoundationExtensions.TeamEvents events = new TeamFoundationExtensions.TeamEvents();
+			events.Subscribe(url);
 		}
 
 		private void EnableMessenger()

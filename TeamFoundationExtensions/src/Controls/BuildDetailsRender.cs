@@ -6,7 +6,7 @@ using Microsoft.TeamFoundation.Build.Common;
 namespace TeamFoundationExtensions.Controls
 {
     /// <summary>
-    /// Summary description for Build
+    /// Renders the details panel of a build type
     /// </summary>
     public static class BuildDetailsRender
     {
