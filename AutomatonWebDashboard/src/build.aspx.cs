@@ -140,8 +140,7 @@ namespace Automaton.Web.Dashboard
 
 			// bind all builds.
 			Microsoft.TeamFoundation.Build.Proxy.BuildData[] data = BuildManager.Instance.BuildStore.GetListOfBuilds(_build.BuildType.TeamProject, _build.BuildType.Name);
-			BuildDataComparer comp = new BuildDataComparer(true);
-			Array.Sort(data, comp);
+			Array.Sort(data, new BuildDataComparer(true));
 			listBuildHistory.DataSource = data;
 			listBuildHistory.DataBind();
 

@@ -97,7 +97,7 @@ namespace Automaton.Web.Dashboard
 				return "0 %";
 			}
 
-			double percentage = ((double)notCoveredInt * 100.00) / (double)totalInt;
+			double percentage = (notCoveredInt * 100.00) / totalInt;
 
 			return percentage.ToString("##.##") + " %";
 		}

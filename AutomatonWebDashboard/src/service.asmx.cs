@@ -60,8 +60,7 @@ public class Service : System.Web.Services.WebService
                 case "CheckinEvent":
                     XmlNodeReader xnr = new XmlNodeReader(doc);
                     XmlSerializer xs = new XmlSerializer(typeof(CheckinEvent));
-                    CheckinEvent e = new CheckinEvent();
-                    e = (CheckinEvent)xs.Deserialize(xnr);
+                    CheckinEvent e = (CheckinEvent)xs.Deserialize(xnr);
 
                     BuildManager.Instance.BuildAsync(e);
 

@@ -12,9 +12,7 @@ namespace Automaton.Web.Providers
 
         public override System.Web.SiteMapNode BuildSiteMap()
         {
-            SiteMapNode root = base.BuildSiteMap();
-
-            return root;
+            return base.BuildSiteMap();
         }
 
         private void ModifyNode(SiteMapNode node)
